@@ -57,8 +57,8 @@ public class ButtonContorller : MonoBehaviour
         else if (stageNum == 1 || stageNum == 7)
         {
             Apple = Resources.Load<GameObject>("apple");
-            Bell_Sound = GameObject.Find("Bell_Sound").GetComponent<GameObject>();
-            Call_Sound = GameObject.Find("Call_Sound").GetComponent<GameObject>();
+            Bell_Sound = GameObject.Find("Bell_Sound");
+            Call_Sound = GameObject.Find("Call_Sound");
             Button_Top = FindObjectOfType<ButtonContorller>().transform.Find("Button_TOP").gameObject;
         }
         else if (stageNum == 5)

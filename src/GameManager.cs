@@ -12,7 +12,7 @@ public class GameManager : MonoBehaviour
     private bool isClear;
     [SerializeField]
     private float stageTime;
-    private float seconds;
+    private float seconds = 7f;
     private bool isPausing;
     int stageNum;
     bool mode;
@@ -119,7 +119,7 @@ public class GameManager : MonoBehaviour
             fade.ClearFadeAnim();
         }
     }
-    IEnumerator CountSeconds(float seconds = 7f)
+    IEnumerator CountSeconds()
     {
         yield return new WaitForSeconds(seconds);
         if (Input.anyKeyDown)

@@ -24,6 +24,7 @@ public class KeypadController : MonoBehaviour
     void Start()
     {
         EventManager.Instance.AddListener(EVENT_TYPE.KEYPAD, OnEvent);
+        EventManager.Instance.AddListener(EVENT_TYPE.RESPONSE, OnEvent);
 
         // Takes the first TextMeshPro in the scene, not one tied to this keypad; the stage 4
         // branch looks up a child named "Input" again if this reference is lost.
@@ -71,6 +72,12 @@ public class KeypadController : MonoBehaviour
             // Pass the received button input to the response handler
             Response(stageNum, Param);
         }
+        // Erase the wrong input: the texts and the input list
+        else if (Event_Type == EVENT_TYPE.RESPONSE)
+        {
+            input.Clear();
+            tm.text = "";
+        }
     }
 
     // Correct answer check & actions
@@ -97,9 +104,7 @@ public class KeypadController : MonoBehaviour
                     failCount = 0;
                     gm.IsGameOver = true;
                 }
-                // A wrong code leaves input as it is; the RESPONSE event above only clears the
-                // text, so whatever handles it must also empty the list or later digits are
-                // refused.
+                // The RESPONSE event above has emptied the input list and its text.
                 return;
             }
         }

@@ -15,7 +15,7 @@ public class Memo : MonoBehaviour
 
     //이동이 가능한지 확인
     [SerializeField]
-    private bool isMoving = true;
+    private bool isMoving = false;
 
     int stageNum;
 
