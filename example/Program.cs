@@ -71,6 +71,7 @@ public static class Program
     static void Look(string name)
     {
         GameObject target = GameObject.Find(name);
+        bool still = false;
         for (int i = 0; target != null && i < 300 && !Engine.Quit; i++)
         {
             Camera cam = Camera.main;
@@ -79,8 +80,11 @@ public static class Program
             Vector3 e = cam.transform.eulerAngles;
             float yaw = Angle(MathF.Atan2(d.x, d.z) * 180 / MathF.PI - e.y);
             float pitch = Angle(-MathF.Asin(d.y / d.magnitude) * 180 / MathF.PI - e.x);
-            if (Math.Abs(yaw) < 0.3f && Math.Abs(pitch) < 0.3f) return;
-            Engine.MoveMouse(yaw / 30, -pitch / 25);
+            // The turn shows a frame late, so it is done once a frame without mouse leaves it there.
+            bool near = Math.Abs(yaw) < 0.3f && Math.Abs(pitch) < 0.3f;
+            if (near && still) return;
+            still = near;
+            Engine.MoveMouse(near ? 0 : yaw / 30, near ? 0 : -pitch / 25);
             Engine.Frame();
         }
         Engine.Out.WriteLine("[look] can't face " + name);

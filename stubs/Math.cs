@@ -157,7 +157,7 @@ namespace UnityEngine
         static float Degrees(float radians)
         {
             float d = radians * 180f / MathF.PI % 360f;
-            return d < 0 ? d + 360f : d + 0f;
+            return (d + 360f) % 360f;
         }
     }
 

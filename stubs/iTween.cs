@@ -1,8 +1,9 @@
 // Replacement for iTween (a third-party tween script), not iTween itself: Hash, MoveAdd and
 // ScaleAdd as the game's scripts call them. A tween waits "delay" seconds, then moves by x/y/z
 // along the object's own axes (MoveAdd) or adds x/y/z to its localScale (ScaleAdd) over "time"
-// seconds, eased by "easetype" (linear when none is given), and at its end sends "oncomplete" to
-// "oncompletetarget" (the tweened object when none is given). Keys are case-insensitive.
+// seconds, eased by "easetype" (linear when none is given), each frame from where it started, so
+// it ends exactly there; at its end it sends "oncomplete" to "oncompletetarget" (the tweened
+// object when none is given). Keys are case-insensitive.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -13,8 +14,9 @@ public class iTween : MonoBehaviour
 
     private Hashtable args;
     private bool scale;
-    private Vector3 amount, applied;
+    private Vector3 amount, from;
     private float elapsed;
+    private bool started;
 
     public static Hashtable Hash(params object[] args)
     {
@@ -43,10 +45,10 @@ public class iTween : MonoBehaviour
         if (elapsed < delay) return;
         float t = time <= 0 ? 1 : Mathf.Clamp((elapsed - delay) / time, 0, 1);
         if (args["easetype"] is EaseType) t = (1 - MathF.Cos(MathF.PI * t)) / 2;
-        var step = amount * t - applied;
-        applied += step;
-        if (scale) transform.localScale += step;
-        else transform.Translate(step);
+        if (!started) from = scale ? transform.localScale : transform.position;
+        started = true;
+        if (scale) transform.localScale = from + amount * t;
+        else transform.position = from + transform.rotation * (amount * t);
         if (elapsed - delay < time) return;
         Destroy(this);
         if (args["oncomplete"] is string message)
