@@ -46,7 +46,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Transform transform { get; internal set; }
-        public float distance { get; internal set; }
     }
 
     public static class Physics
@@ -136,7 +135,7 @@ namespace UnityEngine
                 }
                 if (miss || holds || near > best) continue;
                 best = near;
-                hitInfo = new RaycastHit { transform = c.transform, distance = near };
+                hitInfo = new RaycastHit { transform = c.transform };
                 found = true;
             }
             return found;
