@@ -61,9 +61,15 @@ namespace UnityEngine
             }
         }
 
+        // On a paused source it goes on from where it paused, as UnPause does.
         public void Play()
         {
             if (clip == null) return;
+            if (paused)
+            {
+                paused = false;
+                return;
+            }
             playing = true;
             paused = false;
             position = 0;
