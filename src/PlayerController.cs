@@ -229,19 +229,20 @@ public class PlayerController : MonoBehaviour
     {
         Debug.DrawRay(cam.transform.position, cam.transform.forward * range, Color.blue);
 
+        // The volumes follow the sound toggles while the player is busy too, so the pause menu mutes them.
+        //배경음악
+        if (um.BgmSoundStop) bgmAudio.volume = 0;
+        else bgmAudio.volume = 0.1f;
+
+        //효과음
+        if (um.EffectSoundStop) audio.volume = 0;
+        else if (stageNum == 2) audio.volume = 1;
+        else audio.volume = 0.2f;
+
         if (!isReady)
         {
             RotateCam();
             Move();
-
-            //배경음악
-            if (um.BgmSoundStop) bgmAudio.volume = 0;
-            else bgmAudio.volume = 0.1f;
-
-            //효과음
-            if (um.EffectSoundStop) audio.volume = 0;
-            else if (stageNum == 2) audio.volume = 1;
-            else audio.volume = 0.2f;
 
             //배경음악 적용
             if (!bgmAudio.isPlaying)

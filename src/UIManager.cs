@@ -130,6 +130,9 @@ public class UIManager : MonoBehaviour
 
         // Resume puts timeScale back to 1; pausing is expected to have set it to 0 elsewhere.
         Time.timeScale = 1;
+        // Closing the menu gives the player's own sound choices back.
+        BgmSound = checkBGM;
+        EffectSound = checkEffect;
     }
 
     // Menu에서 Background Sound 버튼 클릭 시 호출됨(BGM Control)
