@@ -17,7 +17,7 @@ public static class Scenes
         Engine.AddScene("Warning", Warning);
         Engine.AddScene("Intro", Intro);
         Engine.AddScene("0Stage", () => { Rig(); PushButton(0); });
-        Engine.AddScene("1Stage", () => { Rig(); MirrorStage(); Over1(); });
+        Engine.AddScene("1Stage", Stage1);
         Engine.AddScene("2Stage", Stage2);
         Engine.AddScene("3Stage", () => { Rig(); Keypad("Display"); Smoke(); });
         Engine.AddScene("4Stage", () => { Rig(); Keypad("Input"); Trigger("Room", -3); });
@@ -157,8 +157,10 @@ public static class Scenes
         Engine.AddPrefab("apple", apple);
     }
 
-    static void Over1()
+    static void Stage1()
     {
+        Rig();
+        MirrorStage();
         var panel = Make("Stage1over", GameObject.Find("UI"));
         Make("Stage1Over").AddComponent<Stage1Over>().Stage1over = panel;
     }
