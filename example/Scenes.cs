@@ -20,7 +20,7 @@ public static class Scenes
         Engine.AddScene("1Stage", Stage1);
         Engine.AddScene("2Stage", Stage2);
         Engine.AddScene("3Stage", () => { Rig(); Keypad("Display"); Smoke(); });
-        Engine.AddScene("4Stage", () => { Rig(); Keypad("Input"); Trigger("Room", -3); });
+        Engine.AddScene("4Stage", () => { Rig(); Keypad("Input", "123456789C0E="); Trigger("Room", -3); });
         Engine.AddScene("5Stage", Stage5);
         Engine.AddScene("6Stage", Stage6);
         Engine.AddScene("8Stage", Stage8);
@@ -205,13 +205,13 @@ public static class Scenes
         Make("Stage2Over").AddComponent<Stage2Over>().Stage2over = panel;
     }
 
-    // Stages 3, 4 and 8: the keys 1-9, C, 0 and E in four rows, and the display above them.
-    static void Keypad(string display)
+    // Stages 3, 4 and 8: the keys 1-9, C, 0 and E in four rows, and the display above them;
+    // stage 4's pad also has an equal sign.
+    static void Keypad(string display, string keys = "123456789C0E")
     {
         var pad = Make("Keypad", null, 0, 1.6f, 1.5f, "Interactable");
         pad.AddComponent<KeypadController>();
         Make(display, pad, 0, 0.45f, 0).AddComponent<TextMeshPro>();
-        string keys = "123456789C0E";
         for (int i = 0; i < keys.Length; i++)
         {
             Box(keys[i].ToString(), pad, "Keypad", 0.1f, (i % 3 - 1) * 0.15f, 0.3f - i / 3 * 0.15f);

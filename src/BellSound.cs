@@ -11,9 +11,9 @@ public class BellSound : MonoBehaviour
     public static BellSound instance;
 
     /// <summary>
-    /// Lowercase awake is not a Unity message, so instance stays unassigned.
+    /// Unity calls Awake when the object is loaded, so instance is the first bell in the scene.
     /// </summary>
-    void awake()
+    void Awake()
     {
         if(instance == null)
         {

@@ -9,9 +9,9 @@ public class Bell_Sound : MonoBehaviour
     public static Bell_Sound instance;
 
     /// <summary>
-    /// Lowercase awake is not a Unity message, so Unity never calls it and instance stays null.
+    /// Unity calls Awake when the object is loaded, so instance is the first bell sound in the scene.
     /// </summary>
-    void awake()
+    void Awake()
     {
         if (instance == null)
         {

@@ -113,8 +113,8 @@ public class ButtonContorller : MonoBehaviour
             Debug.Log(countTimes);
             float time = 2f;
             //시행횟수에 따라 사용할 출력단계를 해금한다. 출력단계는 타이머가 산정한다.
-            //isRunning -> 작동중인지 확인, false일때 작동 true일때 중지
-            if (isRunning)
+            //coroutine -> 앞의 타이머가 있으면 중지하고 다시 작동 (isRunning은 출력 코루틴도 바꾼다)
+            if (coroutine != null)
             {
                 Debug.Log("isrunning true");
                 // Only one burst timer may run; an older one would otherwise also resolve the

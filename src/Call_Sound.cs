@@ -9,9 +9,9 @@ public class Call_Sound : MonoBehaviour
     public static Call_Sound instance;
 
     /// <summary>
-    /// Unity does not call lowercase awake, so instance is never assigned by this code.
+    /// Unity calls Awake when the object is loaded, so instance is the first call sound in the scene.
     /// </summary>
-    void awake()
+    void Awake()
     {
         if (instance == null)
         {

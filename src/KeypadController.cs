@@ -196,13 +196,14 @@ public class KeypadController : MonoBehaviour
                 {
                     // For two entries the first two characters form a number: 3 then 5 gives 35
                     // and clears; under 32 is blue, over 44 is red, 32 to 44 falls through to the
-                    // clear below.
-                    if (int.Parse(input[0]) * 10 + int.Parse(input[1]) < 32)
+                    // clear below. An equal sign makes no number and reads as 0.
+                    int.TryParse(input[0] + input[1], out int number);
+                    if (number < 32)
                     {
                         ColdGameOver();
                         return;
                     }
-                    if (int.Parse(input[0]) * 10 + int.Parse(input[1]) > 44)
+                    if (number > 44)
                     {
                         HotGameOver();
                         return;
@@ -212,7 +213,8 @@ public class KeypadController : MonoBehaviour
                 {
                     // Three entries only avoid red when the first two make 0, such as 0 0 x, which
                     // gives blue; no three-entry code clears.
-                    if (int.Parse(input[0]) * 10 + int.Parse(input[1]) == 0)
+                    int.TryParse(input[0] + input[1], out int number);
+                    if (number == 0)
                     {
                         ColdGameOver();
                         return;

@@ -51,9 +51,9 @@ public class Narration : MonoBehaviour
     }
 
     /// <summary>
-    /// Toggles the current clip. If it is playing, the clip is paused. Otherwise it calls Play,
-    /// which also runs when no line is active. The toggle reads only isPlaying, so aud must already
-    /// be assigned by UpdateInfo.
+    /// Toggles the current line. If it is playing, the clip is paused. A paused line, whose caption
+    /// still shows, plays on; with no line nothing happens. aud must already be assigned by
+    /// UpdateInfo.
     /// </summary>
     public void PauseNar()
     {
@@ -62,7 +62,7 @@ public class Narration : MonoBehaviour
             aud.Pause();
             isPlaying = false;
         }
-        else if (!isPlaying)
+        else if (sub.activeSelf)
         {
             aud.Play();
             isPlaying = true;
@@ -113,9 +113,9 @@ public class Narration : MonoBehaviour
     /// </summary>
     public void OutputNarration(EVENT_TYPE Event_Type, int key)
     {
-        // While a line is playing, a new key interrupts it only if the key is lower than the
-        // current one. An equal or higher key is dropped.
-        if (isPlaying)
+        // While a line is playing or paused, a new key interrupts it only if the key is lower than
+        // the current one. An equal or higher key is dropped.
+        if (isPlaying || sub.activeSelf)
         {
             if (curKey <= key)
             {
@@ -124,6 +124,7 @@ public class Narration : MonoBehaviour
 
             aud.Stop();
             isPlaying = false;
+            sub.SetActive(false);
             // This stops only coroutines that were started by name. The named StartCoroutine calls
             // below satisfy that.
             StopCoroutine("DelayTimer");
@@ -134,7 +135,7 @@ public class Narration : MonoBehaviour
         {
             aud.Pause();
         }
-        if (!gm.IsPausing && aud.isPlaying)
+        if (!gm.IsPausing && !aud.isPlaying)
         {
             aud.UnPause();
         }

@@ -9,9 +9,9 @@ public class PeopleSound : MonoBehaviour
     public static PeopleSound instance;
 
     /// <summary>
-    /// Lowercase awake is never called by Unity, so instance stays null.
+    /// Unity calls Awake when the object is loaded, so instance is the first crowd sound in the scene.
     /// </summary>
-    void awake()
+    void Awake()
     {
         if(instance == null)
         {

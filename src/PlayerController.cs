@@ -232,6 +232,7 @@ public class PlayerController : MonoBehaviour
         // The volumes follow the sound toggles while the player is busy too, so the pause menu mutes them.
         //배경음악
         if (um.BgmSoundStop) bgmAudio.volume = 0;
+        else if (stageNum == 2) bgmAudio.volume = 0.5f;
         else bgmAudio.volume = 0.1f;
 
         //효과음
@@ -245,7 +246,7 @@ public class PlayerController : MonoBehaviour
             Move();
 
             //배경음악 적용
-            if (!bgmAudio.isPlaying)
+            if (!bgmAudio.isPlaying && bgmAudio.clip != BGMSound)
             {
                 bgmAudio.clip = BGMSound;
                 bgmAudio.Play();
@@ -264,9 +265,9 @@ public class PlayerController : MonoBehaviour
                         RaycastHit hit;
                         if (Physics.Raycast(cam.transform.position, cam.transform.forward, out hit, range))
                         {
-                            // The collider hit must have a parent. Its parent's tag decides
-                            // interactability, not the collider's own tag.
-                            if (hit.transform.parent.tag == "Interactable")
+                            // Its parent's tag decides interactability, not the collider's own
+                            // tag; a collider without a parent is not interactable.
+                            if (hit.transform.parent != null && hit.transform.parent.tag == "Interactable")
                             {
                                 if (isPushed == false)
                                 {
@@ -313,10 +314,10 @@ public class PlayerController : MonoBehaviour
                             }
 
                             // The ray is cast again so that the parent-tag check uses this frame's
-                            // hit. hit.transform.parent must exist, or reading its tag throws.
+                            // hit; a collider without a parent is not interactable.
                             if (Physics.Raycast(cam.transform.position, cam.transform.forward, out hit, range))
                             {
-                                if (hit.transform.parent.tag == "Interactable")
+                                if (hit.transform.parent != null && hit.transform.parent.tag == "Interactable")
                                 {
                                     Debug.Log("YesPush");
                                     animator.SetBool("isReady", false);
@@ -340,7 +341,7 @@ public class PlayerController : MonoBehaviour
 
                             if (Physics.Raycast(cam.transform.position, cam.transform.forward, out hit, range))
                             {
-                                if (hit.transform.parent.tag == "Interactable")
+                                if (hit.transform.parent != null && hit.transform.parent.tag == "Interactable")
                                 {
                                     Debug.Log("NoPush");
                                     isReady = true;
@@ -379,7 +380,7 @@ public class PlayerController : MonoBehaviour
                         RaycastHit hit;
                         if (Physics.Raycast(cam.transform.position, cam.transform.forward, out hit, range))
                         {
-                            if (hit.transform.parent.tag == "Interactable")
+                            if (hit.transform.parent != null && hit.transform.parent.tag == "Interactable")
                             {
                                 isPushed = true;
 
@@ -702,11 +703,13 @@ public class PlayerController : MonoBehaviour
         Button_Stage5.CloseShutter = true;
         yield return new WaitForSeconds(Update_Delay);
         // isPushed is checked again after the wait. If another path clears it in the meantime, the
-        // No button top is not moved down.
+        // No button top is not moved down. A release before then has already ended the press
+        // (isDelayed), so the player is not locked again.
         if (isPushed == true)
         {
             No_Button_Down();
-            isReady = true;
+            if (!isDelayed)
+                isReady = true;
         }
         yield return new WaitForSeconds(Update_Delay);
     }
@@ -742,7 +745,7 @@ public class PlayerController : MonoBehaviour
         RaycastHit hit;
         if (Physics.Raycast(cam.transform.position, cam.transform.forward, out hit, range))
         {
-            if (hit.transform.parent.tag == "Interactable")
+            if (hit.transform.parent != null && hit.transform.parent.tag == "Interactable")
             {
                 GameObject obj = hit.transform.gameObject;
 

@@ -50,13 +50,13 @@ namespace UnityEngine
         public float volume { get => level; set => level = Mathf.Clamp(value, 0, 1); }
         public bool isPlaying => playing && !paused;
 
-        // A new clip stops the one that plays.
+        // A new clip stops the one that plays or is paused.
         public AudioClip clip
         {
             get => current;
             set
             {
-                if (value != current) playing = false;
+                if (value != current) playing = paused = false;
                 current = value;
             }
         }

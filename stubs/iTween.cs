@@ -1,9 +1,10 @@
 // Replacement for iTween (a third-party tween script), not iTween itself: Hash, MoveAdd and
 // ScaleAdd as the game's scripts call them. A tween waits "delay" seconds, then moves by x/y/z
 // along the object's own axes (MoveAdd) or adds x/y/z to its localScale (ScaleAdd) over "time"
-// seconds, eased by "easetype" (linear when none is given), each frame from where it started, so
-// it ends exactly there; at its end it sends "oncomplete" to "oncompletetarget" (the tweened
-// object when none is given). Keys are case-insensitive.
+// seconds, eased by "easetype" (linear when none is given): a move goes a step each frame, so
+// moves on one object add up, and a scale is set each frame from where it started; at its end it
+// sends "oncomplete" to "oncompletetarget" (the tweened object when none is given). Keys are
+// case-insensitive.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -14,7 +15,7 @@ public class iTween : MonoBehaviour
 
     private Hashtable args;
     private bool scale;
-    private Vector3 amount, from;
+    private Vector3 amount, from, applied;
     private float elapsed;
     private bool started;
 
@@ -45,10 +46,11 @@ public class iTween : MonoBehaviour
         if (elapsed < delay) return;
         float t = time <= 0 ? 1 : Mathf.Clamp((elapsed - delay) / time, 0, 1);
         if (args["easetype"] is EaseType) t = (1 - MathF.Cos(MathF.PI * t)) / 2;
-        if (!started) from = scale ? transform.localScale : transform.position;
+        if (!started) from = transform.localScale;
         started = true;
         if (scale) transform.localScale = from + amount * t;
-        else transform.position = from + transform.rotation * (amount * t);
+        else transform.Translate(amount * t - applied);
+        applied = amount * t;
         if (elapsed - delay < time) return;
         Destroy(this);
         if (args["oncomplete"] is string message)
