@@ -41,6 +41,14 @@ public class ButtonStageTests
         Assert.Contains("[sound] Player: Narration 4", Play.More(Burst(4, 8)));
     }
 
+    [Fact]
+    public void ClickOnColliderWithoutParentIsIgnored()
+    {
+        string output = Play.Run("1Stage", "wait 3.5", "look Mirror", "click", "wait 1");
+        Assert.DoesNotContain("[error]", output);
+        Assert.DoesNotContain("EffectSound Button1", output);
+    }
+
     [Theory]
     [InlineData("1Stage", 1, false, false, false, false)]
     [InlineData("1Stage", 2, true, false, false, false)]

@@ -77,6 +77,8 @@ public class KeypadTests
         Assert.Contains("image Game_Over_Blue alpha", Stage4("3E"));
         Assert.Contains("image Game_Over_Blue alpha", Stage4("31E"));
         Assert.Contains("image Game_Over_Blue alpha", Stage4("001E"));
+        // The equal sign makes no number; the first commit threw on it and confirm did nothing.
+        Assert.Contains("image Game_Over_Blue alpha", Stage4("=5E"));
         Assert.Contains("image Game_Over_Red alpha", Stage4("45E"));
         Assert.Contains("image Game_Over_Red alpha", Stage4("352E"));
     }

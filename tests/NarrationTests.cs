@@ -5,7 +5,8 @@ public class NarrationTests
     [Fact]
     public void Stage0HintComesAtSixtySecondsPausesResumesAndHides()
     {
-        Assert.DoesNotContain("Narration 1", Play.Run("0Stage", "wait 59.5"));
+        // PauseNar with no line does nothing; in the first commit it held every later line back.
+        Assert.DoesNotContain("Narration 1", Play.Run("0Stage", "wait 1", "button PauseNar", "wait 58.5"));
         string line = Play.More("wait 2.5", "show Narration", "show Player");
         Assert.Contains("[text] Subtitle: 준비운동은 심장에서 먼 곳에서부터 시작하는게 좋다.", line);
         Assert.Contains("[show] Narration: active", line);
