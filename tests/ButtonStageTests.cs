@@ -10,7 +10,7 @@ public class ButtonStageTests
 
     static float Crowd() => Play.Find<PeopleSound>().peopleAudio.volume;
 
-    static void AssertWalks()
+    internal static void AssertWalks()
     {
         var from = Play.Find<PlayerController>().transform.position;
         Play.More("hold S 0.3");

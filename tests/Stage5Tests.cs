@@ -33,9 +33,8 @@ public class Stage5Tests
         Assert.DoesNotContain("NoButton", filling);
         Assert.Contains("NoButton", Play.More("wait 1", "mouse 0.3"));
         // A short press of No leaves the player free; the first commit locked them for good.
-        var from = Play.Find<PlayerController>().transform.position;
-        Play.More("wait 3", "hold S 0.3");
-        Assert.True((Play.Find<PlayerController>().transform.position - from).magnitude > 0.5f);
+        Play.More("wait 3");
+        ButtonStageTests.AssertWalks();
     }
 
     [Fact]
