@@ -829,6 +829,6 @@ public class PlayerController : MonoBehaviour
     void CanPushButton()
     {
         isPushed = false;
-        isDelayed = false; ;
+        isDelayed = false;
     }
 }

@@ -24,7 +24,7 @@ public class ScreenFade : MonoBehaviour
     private void Awake()
     {
         player = GameObject.FindObjectOfType<PlayerController>().GetComponent<PlayerController>();
-        animator = UnityEngine.GameObject.Find("Player").GetComponent<UnityEngine.Animator>();
+        animator = GameObject.Find("Player").GetComponent<Animator>();
         startFade = transform.Find("StartFade").GetComponent<Image>();
         gameoverFade = transform.Find("GameOverFade").GetComponent<Image>();
         gameoverFade.enabled = false;   // Target a to invisible
