@@ -60,7 +60,7 @@ public class KeypadController : MonoBehaviour
         Debug.Log("PW : 613");
 
         player = FindObjectOfType<PlayerController>();
-        // The shown code calls this only on stages 3 and 8, through SetPassword.
+        // Only stages 3 and 8 set the reach, through SetPassword.
         player.setMaxDistance(4f);
     }
 

@@ -6,9 +6,8 @@ using UnityEngine.SceneManagement;
 public class PlayerController : MonoBehaviour
 {
     /// <summary>
-    /// Despite the comment on the property, true here means the player is busy with an interaction:
-    /// Update skips movement, camera and click handling, and FixedUpdate skips rotation, until
-    /// something sets it back to false.
+    /// True while the player is busy with an interaction: Update skips movement, camera and click
+    /// handling, and FixedUpdate skips rotation, until something sets it back to false.
     /// </summary>
     public bool IsReady { get => isReady; set => isReady = value; }//플레이어가 상호작용 할수 있는지 
 
@@ -818,8 +817,8 @@ public class PlayerController : MonoBehaviour
     }
 
     /// <summary>
-    /// This is public and has no caller in this file. Until it runs, the No top stays pressed down
-    /// and CanPushButton is not reached through it.
+    /// ButtonContorller calls this when No answers a comment in stage 5. Until it runs, the No top
+    /// stays pressed down and CanPushButton is not reached through it.
     /// </summary>
     public void No_Button_Up()
     {
